@@ -6,10 +6,6 @@ using Rhino.Geometry;
 using Grasshopper;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Data;
-using Grasshopper.Kernel.Geometry;
-using Grasshopper.Kernel.Types;
-using Grasshopper.Kernel.Parameters;
-using Grasshopper.Kernel.Special;
 using Rhino.Geometry.Intersect;
 using System.Resources;
 
