@@ -115,13 +115,13 @@ namespace Angler
             Vector3d vecXYNormalVec = new Vector3d(vecXynv.X, vecXynv.Y, vecXynv.Z);
             vecXYNormalVec.Unitize();
 
-            double znv2 = (-vectorList[0].X * normalVec.X - vectorList[0].Y * normalVec.Y) / normalVec.Z;
-            Vector3d vecXynv2 = new Vector3d(vectorList[0].X, vectorList[0].Y, znv2);
-            Vector3d vecXYNormalVec2 = new Vector3d(vecXynv2.X, vecXynv2.Y, vecXynv2.Z);
-            vecXYNormalVec2.Unitize();
+            double znv0 = (-vectorList[0].X * normalVec.X - vectorList[0].Y * normalVec.Y) / normalVec.Z;
+            Vector3d vecXynv0 = new Vector3d(vectorList[0].X, vectorList[0].Y, znv0);
+            Vector3d vecXYNormalVec0 = new Vector3d(vecXynv0.X, vecXynv0.Y, vecXynv0.Z);
+            vecXYNormalVec0.Unitize();
 
             // Calculates the angle between the projected vectors
-            double angle2 = Vector3d.VectorAngle(vecXYNormalVec, vecXYNormalVec2);
+            double angle2 = Vector3d.VectorAngle(vecXYNormalVec, vecXYNormalVec0);
             double angleDegrees2 = ConvertToDegrees(angle2);
             // Adds the last angle to the Uangle list.
             Uangle.Add(angleDegrees2);
