@@ -117,10 +117,10 @@ namespace DynamicRelaxation
                 // count, listEk holds count + 1 entries.
                 if (count > 10 ) // Only used to stop the loop when it reaches parameters. 
                 {
-                    if (DR.listEk[count - 1] > DR.listEk[count])  // Only stop while the energy is decreasing
+                    if (DR.listEk[count - 1] > DR.listEk[count] | count >= 1500)  // Only stop while the energy is decreasing, or at the cap
                     {
-                        // The 1500-iteration cap is still nested inside the decreasing-energy
-                        // test. The loop therefore ends only on an iteration where Ek dropped.
+                        // The threshold ends the loop only on an iteration where Ek dropped; the
+                        // 1500-iteration cap ends it whatever Ek does.
                         if ( DR.Ek < thresholdFactor | count >= 1500) // Main break
                         {
                             loop = true;
