@@ -154,7 +154,7 @@ namespace Gridshell.Tests
         }
 
         [Fact]
-        public void DynamicRelaxationStopsAtTheCapWhenEveryNodeIsSupported()
+        public async Task DynamicRelaxationStopsAtTheCapWhenEveryNodeIsSupported()
         {
             Point3d a = new Point3d(0, 0, 0);
             Point3d b = new Point3d(1, 0, 0);
@@ -162,8 +162,8 @@ namespace Gridshell.Tests
 
             // Run aside, so that a solve that never returns fails the test instead of hanging it.
             Task<object[]> solve = Task.Run(() => new DynamicRelaxationComponent().Solve(lines, new List<Point3d> { a, b }, 0.1, 1000.0, 1.0, 5.0));
-            Assert.True(solve.Wait(TimeSpan.FromSeconds(60)));
-            object[] outputs = solve.Result;
+            Assert.Same(solve, await Task.WhenAny(solve, Task.Delay(TimeSpan.FromSeconds(60))));
+            object[] outputs = await solve;
 
             Assert.Equal(new List<Vector3d> { new Vector3d(a), new Vector3d(b) }, (List<Vector3d>)outputs[1]);
             Assert.Equal(1501, ((List<double>)outputs[2]).Count);
