@@ -112,8 +112,8 @@ namespace Angler
                 //Creates a vector on the XY plane with the same X and Y values as the vector that has an origin in origo.
                 Vector3d lineVecOnXY = new Vector3d(lineVec.X,lineVec.Y, 0);
 
-                //Computes the angle between the two new generated vectors.
-                double angle = Vector3d.VectorAngle(lineVec, lineVecOnXY);
+                //Computes the angle between the two new generated vectors. A vertical line has no projection on XY and stands at 90 degrees.
+                double angle = lineVecOnXY.IsZero ? Math.PI / 2 : Vector3d.VectorAngle(lineVec, lineVecOnXY);
 
                 //Conveter the angle to degrees.
                 double angleDegrees = AnglerUtils.ConvertToDegrees(angle);                
