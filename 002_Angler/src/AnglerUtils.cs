@@ -30,11 +30,10 @@ namespace Angler
             //Unit circle angle.
             double angle = Math.Atan2(y, x);
 
-            // Special case for the exact vector (-1,-1), which returns 270 rather than the 225
-            // from Atan2.
+            // Special case for the exact vector (-1,-1), which gives the same 225 as Atan2.
             if (x == -1 && y == -1)
             {
-                return 270;
+                return 225;
             }
             else if (angle >= 0) {
                 //Returns the angle.
