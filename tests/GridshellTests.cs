@@ -84,6 +84,8 @@ namespace Gridshell.Tests
             List<Line> lines = Grid(3, boundary);
             // A separate line rising 1 over a run of 1.
             lines.Add(new Line(new Point3d(10, 0, 0), new Point3d(11, 0, 1)));
+            // A column, with no projection on XY.
+            lines.Add(new Line(new Point3d(20, 0, 0), new Point3d(20, 0, 3)));
             List<Point3d> nodes = lines.SelectMany(l => new[] { l.From, l.To }).Distinct().ToList();
             List<Vector3d> normals = nodes.Select(p => new Vector3d(0, 0, 1)).ToList();
 
@@ -106,7 +108,8 @@ namespace Gridshell.Tests
             Assert.Equal(4, similar.Branch(new GH_Path(1)).Count);
 
             DataTree<double> incline = (DataTree<double>)outputs[8];
-            Assert.Equal(45, incline.Branch(new GH_Path(lines.Count - 1))[0], 9);
+            Assert.Equal(45, incline.Branch(new GH_Path(lines.Count - 2))[0], 9);
+            Assert.Equal(90, incline.Branch(new GH_Path(lines.Count - 1))[0], 9);
         }
 
         [Fact]
@@ -151,6 +154,11 @@ namespace Gridshell.Tests
             Assert.Equal(1, middle.X, 9);
             Assert.Equal(1, middle.Y, 9);
             Assert.True(middle.Z > 0);
+
+            // A stiffer, larger grid settles instead of diverging.
+            supports.Clear();
+            nodes = (List<Vector3d>)new DynamicRelaxationComponent().Solve(Grid(4, supports), supports, 0.1, 10000.0, 1.0, 5.0)[1];
+            Assert.All(nodes, n => Assert.InRange(n.Z, 0, 1));
         }
 
         [Fact]

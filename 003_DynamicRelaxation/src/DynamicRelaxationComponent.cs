@@ -106,9 +106,9 @@ namespace DynamicRelaxation
 
             while (loop == false)
             {
-                // The time step grows linearly with the iteration count. At count 0 it is 0, so
-                // the first pass moves nothing; at count 100 it is 0.01.
-                DR.dt = 0.0001 * count;
+                // A fixed time step, kept under the stability limit of the explicit update, which
+                // falls as the stiffness grows against the mass.
+                DR.dt = 0.5 * Math.Sqrt(mass / stiffness);
                 DR.ResidualForces(DR.currentPositions);
                 DR.DynamicRelaxation();
 
