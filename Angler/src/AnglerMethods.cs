@@ -234,12 +234,10 @@ namespace Angler
                     if (!simNodeCheckList.Contains(node_pos))
                     {
                         simNodeCheckList.Add(node_pos);
-                        // Mesh angles are read but not compared; only U, V and W decide
-                        // similarity.
-                        var theList = node.meshAngleList;
-                        var theL = node.UList;
-                        var _theL = node.VList;
-                        var _theList = node.WList;
+                        // Mesh angles are not compared; only U, V and W decide similarity.
+                        var UList = node.UList;
+                        var VList = node.VList;
+                        var WList = node.WList;
 
                         for (int ii = 0; ii < nodes.Count(); ii++)
                         {
@@ -251,13 +249,12 @@ namespace Angler
                                 // group.
                                 if (!simNodeCheckList.Contains(_node_pos))
                                 {
-                                    var theList_ = _node.meshAngleList;
-                                    var theL_ = _node.UList;
-                                    var _theL_ = _node.VList;
-                                    var _theList_ = _node.WList;
+                                    var _UList = _node.UList;
+                                    var _VList = _node.VList;
+                                    var _WList = _node.WList;
 
                                     //Compares the two nodes with the AnglerUtils funciton arenEqual
-                                    bool areEqual = AnglerUtils.AreEqual(theL, theL_, tolerance) && AnglerUtils.AreEqual(_theL, _theL_, tolerance) && AnglerUtils.AreEqual(_theList, _theList_, tolerance);
+                                    bool areEqual = AnglerUtils.AreEqual(UList, _UList, tolerance) && AnglerUtils.AreEqual(VList, _VList, tolerance) && AnglerUtils.AreEqual(WList, _WList, tolerance);
 
                                     //If these are equal Adds the Ndoe_pos to simNodeCheckList, check if the SimilarNodesList contains Node_pos. If it coonditon is false it adds Node_pos to SimilarNodesList. Adds the Node_pos_ to Similarnodeslist.
                                     if (areEqual)
