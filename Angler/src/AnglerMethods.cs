@@ -207,9 +207,8 @@ namespace Angler
                 {
                     // The node still gets a branch at its own index, so branches stay aligned with
                     // node indices.
-                    GH_Path pt_2 = new GH_Path(node.index);
                     Vector3d _node = positions[node.index];
-                    nodeTree.Add(_node, pt_2);
+                    nodeTree.Add(_node, pt);
                     nTree.Add(node.n, pt);
                 }
             }

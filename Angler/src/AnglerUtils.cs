@@ -89,13 +89,11 @@ namespace Angler
             for (int i = 1; i < vectorList.Count(); i++) {
                 // Projects vertically onto the plane perpendicular to the normal vector
                 double znv1 = (-vectorList[i-1].X * normalVec.X - vectorList[i - 1].Y * normalVec.Y) / normalVec.Z;
-                Vector3d vecXynv1 = new Vector3d(vectorList[i-1].X, vectorList[i-1].Y, znv1);
-                Vector3d vecXYNormalVec1 = new Vector3d(vecXynv1.X, vecXynv1.Y, vecXynv1.Z);
+                Vector3d vecXYNormalVec1 = new Vector3d(vectorList[i-1].X, vectorList[i-1].Y, znv1);
                 vecXYNormalVec1.Unitize();
 
                 double znv2 = (-vectorList[i].X * normalVec.X - vectorList[i].Y * normalVec.Y) / normalVec.Z;
-                Vector3d vecXynv2 = new Vector3d(vectorList[i].X, vectorList[i].Y, znv2);
-                Vector3d vecXYNormalVec2 = new Vector3d(vecXynv2.X, vecXynv2.Y, vecXynv2.Z);
+                Vector3d vecXYNormalVec2 = new Vector3d(vectorList[i].X, vectorList[i].Y, znv2);
                 vecXYNormalVec2.Unitize();
 
                 // Calculates the angle between the projected vectors
@@ -110,13 +108,11 @@ namespace Angler
             // Same projection for the closing pair, last vector with first, so U also has one
             // entry per vector.
             double znv = (-vectorList[it].X * normalVec.X - vectorList[it].Y * normalVec.Y) / normalVec.Z;
-            Vector3d vecXynv = new Vector3d(vectorList[it].X, vectorList[it].Y, znv);
-            Vector3d vecXYNormalVec = new Vector3d(vecXynv.X, vecXynv.Y, vecXynv.Z);
+            Vector3d vecXYNormalVec = new Vector3d(vectorList[it].X, vectorList[it].Y, znv);
             vecXYNormalVec.Unitize();
 
             double znv0 = (-vectorList[0].X * normalVec.X - vectorList[0].Y * normalVec.Y) / normalVec.Z;
-            Vector3d vecXynv0 = new Vector3d(vectorList[0].X, vectorList[0].Y, znv0);
-            Vector3d vecXYNormalVec0 = new Vector3d(vecXynv0.X, vecXynv0.Y, vecXynv0.Z);
+            Vector3d vecXYNormalVec0 = new Vector3d(vectorList[0].X, vectorList[0].Y, znv0);
             vecXYNormalVec0.Unitize();
 
             // Calculates the angle between the projected vectors

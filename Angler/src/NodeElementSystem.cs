@@ -48,16 +48,11 @@ namespace Angler
         {
             index = _index;
             elements = new List<Element>();
-            var v = new Vector3d();
             // The normal starts as the zero vector and stays so if no input node matches this
             // position.
-            n = v;
-            // These lists are local only; the angle fields stay null until Angler fills them for
-            // nodes with more than three members.
-            var m = new List<double>();
-            var u = new List<double>();
-            var _v = new List<double>();
-            var w = new List<double>();
+            n = new Vector3d();
+            // The angle fields stay null until Angler fills them for nodes with more than three
+            // members.
         }
     }
 }
