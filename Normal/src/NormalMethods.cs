@@ -151,9 +151,8 @@ namespace Normal
                 {
                     // get element
                     Element element = node.elements[0];
-                    GH_Path currentPath = new GH_Path(node.index);
                     Vector3d position = positions[node.index];
-                    nNodes.Add(position, currentPath);
+                    nNodes.Add(position, path);
                     Vector3d testVector = new Vector3d();
                     Vector3d newVector = new Vector3d();
                     if (element.endNode.index != node.index)
@@ -184,13 +183,13 @@ namespace Normal
                     {
                         Vector3d yVector = new Vector3d(0, signX * 1, 0);
                         newVector = Vector3d.CrossProduct(testVector, yVector);
-                        nTree.Add(newVector, currentPath);
+                        nTree.Add(newVector, path);
                     }
                     else
                     {
                         Vector3d xVector = new Vector3d(-1 * signY, 0, 0);
                         newVector = Vector3d.CrossProduct(testVector, xVector);
-                        nTree.Add(newVector, currentPath);
+                        nTree.Add(newVector, path);
                     }
                 }
             }
